@@ -1,0 +1,19 @@
+using UnityEngine;
+
+/// <summary>
+/// Both callbacks are empty, so this component adds no behaviour.
+/// </summary>
+public class MusicManager : MonoBehaviour
+{
+
+    void Start()
+    {
+
+    }
+
+
+    void Update()
+    {
+        
+    }
+}

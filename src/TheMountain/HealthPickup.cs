@@ -1,0 +1,26 @@
+using UnityEngine;
+
+namespace TheMountain
+{
+    public class HealthPickup : MonoBehaviour
+    {
+        [SerializeField] private AudioClip healSound;
+
+        private PlayerControl player;
+        private AudioSource source;
+
+        private void Start() 
+        {
+            source = GetComponent<AudioSource>();
+            player = GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerControl>();
+        }
+
+        public void RestoreHealth(float heal){
+            source.PlayOneShot(healSound);
+            player.TakeDamage(-heal);
+            GetComponent<UnityEngine.XR.Interaction.Toolkit.XRGrabInteractable>().colliders.Clear();
+            Destroy(gameObject);
+        }
+
+    }
+}

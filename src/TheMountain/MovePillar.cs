@@ -1,0 +1,17 @@
+using UnityEngine;
+
+namespace TheMountain
+{
+    public class MovePillar : MoveGeometry
+    {
+        [SerializeField] private string nameTag;
+        private void OnTriggerExit(Collider other) 
+        {
+            if(other.CompareTag(nameTag)){
+                source.PlayOneShot(clip);
+                condition = true;
+                StartEncounter();
+            }
+        }
+    }
+}
