@@ -35,6 +35,7 @@ namespace TheMountain
         public void QuitGame(){
             Debug.Log("Quit game.");
             ResumeGame();
+            Application.Quit();
         }
     }
 }
