@@ -47,7 +47,7 @@ public class Game
     }
 
     static GameObject Find(string name) =>
-        Engine.Live(true).FirstOrDefault(o => o.name == name) ?? throw new ArgumentException("no object named " + name);
+        Engine.Live(false).FirstOrDefault(o => o.name == name) ?? throw new ArgumentException("no object named " + name);
 
     static string Path(GameObject o) => o.transform.parent is null ? o.name : Path(o.transform.parent.gameObject) + "/" + o.name;
 
