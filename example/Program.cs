@@ -87,7 +87,7 @@ public class Game
                 case "aim": Hand.transform.LookAt(Find(name).transform.position); break;
                 case "grab":
                     var item = Find(name);
-                    Hand.Select(item.GetComponent<XRGrabInteractable>());
+                    Hand.Select(item.GetComponent<XRGrabInteractable>() ?? throw new ArgumentException(name + " can't be grabbed"));
                     item.GetComponent<Gun>()?.Pickup();
                     item.GetComponent<Mace>()?.Pickup();
                     item.GetComponent<LightScript>()?.PickedUp();

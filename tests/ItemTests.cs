@@ -89,16 +89,16 @@ public class ItemTests : Play
     public void HandPresence_OneModelEach_FollowsTriggerAndGrip_KeepsTrying()
     {
         Run("click Play", "trigger R 0.7", "grip L 0.3");
-        var rightHand = Obj(RightHand + "/Hand Model").GetComponent<Animator>();
+        var rightHand = Obj(RightHand + "/Hand Model(Clone)").GetComponent<Animator>();
         Assert.Equal(0.7f, rightHand.GetFloat("Trigger"));
-        Assert.Equal(0.3f, Obj(UI + "Hand Model").GetComponent<Animator>().GetFloat("Grip"));
+        Assert.Equal(0.3f, Obj(UI + "Hand Model(Clone)").GetComponent<Animator>().GetFloat("Grip"));
 
         InputDevices.connected.Remove(game.right);
         Run("wait 0.5");
         InputDevices.connected.Add(new InputDevice(XRNode.RightHand, InputDeviceCharacteristics.Right | InputDeviceCharacteristics.Controller));
         Run("wait 0.1");
         Assert.Equal(0, rightHand.GetFloat("Trigger"));
-        Assert.Single(Engine.Live(false), o => o.name == "Hand Model" && o.transform.parent == Obj(RightHand).transform);
+        Assert.Single(Engine.Live(false), o => o.name == "Hand Model(Clone)" && o.transform.parent == Obj(RightHand).transform);
     }
 
     [Fact]
