@@ -67,6 +67,7 @@ public class EnemyTests : Play
         Assert.True(Obj("Blob/Body").GetComponent<Animator>().GetBool("Shoot"));
         var first = Obj("Projectile(Clone)");
         Run("wait 1.5");
+        Assert.True(Pos("Blob").z < 23);
         Assert.Single(Engine.Live(false), o => o.name == "Projectile(Clone)");
         Assert.NotNull(first);
         Run("wait 1.6");
