@@ -266,10 +266,10 @@ public class Game
         }
 
         var pillarDog = BuildEnemy<Dog>("Pillar Dog", -6, 14).Set("sightRange", 12).Set("attackRange", 3).Set("timeBetweenAttacks", 1.5f);
-        BuildPillar<MovePillar>("Red Pillar", -3, 3, "Redlight", ("Gate", "x", 0.05f)).Set("enemyList", new Enemy[0]);
-        BuildPillar<BluePillar>("Blue Pillar", -3, 6, "Bluelight", ("Blue Stone", "y", -0.05f)).Set("enemyList", new Enemy[] { pillarDog });
-        BuildPillar<OtherPillars>("Other Pillars", 3, 6, "Yellowlight", ("Left Pillar", "y", -0.05f), ("Right Pillar", "z", 0.05f));
-        BuildPillar<SecretPillar>("Secret Pillar", -6, -3, "Redlight", ("Secret Wall", "x", -0.05f));
+        BuildPillar<MovePillar>("Red Pillar", -3, 3, "Redlight", ("Gate", "x", 2.5f)).Set("enemyList", new Enemy[0]);
+        BuildPillar<BluePillar>("Blue Pillar", -3, 6, "Bluelight", ("Blue Stone", "y", -2.5f)).Set("enemyList", new Enemy[] { pillarDog });
+        BuildPillar<OtherPillars>("Other Pillars", 3, 6, "Yellowlight", ("Left Pillar", "y", -2.5f), ("Right Pillar", "z", 2.5f));
+        BuildPillar<SecretPillar>("Secret Pillar", -6, -3, "Redlight", ("Secret Wall", "x", -2.5f));
 
         var water = Make("Water", 8, 0, 0);
         Box(water, 4, 2, 4, true);

@@ -46,18 +46,21 @@ public class EnemyTests : Play
     }
 
     [Fact]
-    public void Dog_HuntsLeapsAndBitesOncePerCooldown()
+    public void Dog_HuntsLeapsAtThePlayerBitesOnceAndScatters()
     {
         EnterEncounter();
-        var dog = Obj("Dog");
+        var agent = Obj("Dog").GetComponent<NavMeshAgent>();
         float distance = (Pos("Dog") - Pos("Player")).magnitude;
-        Run("wait 0.5");
+        var bites = Run("wait 0.5");
         Assert.True((Pos("Dog") - Pos("Player")).magnitude < distance - 1.5f);
-        var bites = Run("wait 1.5");
-        Assert.Equal(15, dog.GetComponent<NavMeshAgent>().speed);
+        for (int frame = 0; frame < 50 && agent.speed < 15; frame++) bites += Run("wait 0.02");
+        Assert.True((agent.destination - Pos("Player")).magnitude < 1);
+        bites += Run("wait 0.3");
         Assert.Equal(1, Count(bites, "Dog plays Dog attack"));
         Assert.Contains("HEALTH: 85", bites);
-        Assert.Equal(1, Count(Run("wait 1.4"), "Dog plays Dog attack"));
+        Assert.True(Vector3.Dot(agent.destination - Pos("Dog"), Pos("Dog") - Pos("Player")) > 0);
+        Assert.Equal(0, Count(Run("wait 1.3"), "Dog plays Dog attack"));
+        Assert.Equal(3.5f, agent.speed);
     }
 
     [Fact]

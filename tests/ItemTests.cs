@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.XR;
@@ -26,10 +27,15 @@ public class ItemTests : Play
     public void Mace_DamagesBySpeed_AndRespawnsWhenFallen()
     {
         EnterEncounter();
-        Assert.Contains("Mace plays mace pickup", Run("grab Mace", "wait 1.5"));
-        var swing = Run("hand 0 0.5 -3", "hand 0 0.5 0");
+        Assert.Contains("Mace plays mace pickup", Run("grab Mace", "wait 0.5"));
+        var dog = Pos("Dog") - Pos("Player");
+        string Swing() => Run(FormattableString.Invariant($"hand {dog.x} 0.5 {dog.z - 3}"), FormattableString.Invariant($"hand {dog.x} 0.5 {dog.z}"));
+        var swing = Swing();
         Assert.Contains("Mace plays thud", swing);
         Assert.Contains("Dog plays Dog death", swing);
+        swing = Swing();
+        Assert.DoesNotContain("death", swing);
+        Assert.Contains("enemies=1", swing);
 
         Run("hand 0 -20 0", "wait 0.1");
         Assert.Equal("(-0.50, 1.00, 1.50)", Pos("Mace").ToString());
@@ -67,7 +73,9 @@ public class ItemTests : Play
         Assert.Contains("Music snapshot", status);
         Assert.InRange(Pos("Gate").x, -0.6f, -0.4f);
         Run("hand -6 1 -3");
-        Assert.Contains("Blue Pillar plays Blue Pillar rumble", Run("grab Blue Skull", "hand -3 1 6"));
+        status = Run("grab Blue Skull", "hand -3 1 6");
+        Assert.Contains("Blue Pillar plays Blue Pillar rumble", status);
+        Assert.Contains("enemies=1", status);
         Assert.True(Obj("Pillar Dog").activeSelf);
         Assert.Contains("Other Pillars plays Other Pillars rumble", Run("grab Yellow Skull", "hand 3 1 6", "wait 1.1"));
         Assert.InRange(Pos("Left Pillar").y, -0.6f, -0.4f);

@@ -92,7 +92,7 @@ public class PlayerTests : Play
         var pickup = Obj("Health Pickup").GetComponent<UnityEngine.XR.Interaction.Toolkit.XRGrabInteractable>();
         Assert.NotEmpty(pickup.colliders);
         var status = Run("grab Health Pickup", "use");
-        Assert.Contains("Health Pickup plays heal", status);
+        Assert.Contains("One shot audio plays heal", status);
         Assert.Contains("HEALTH: 75", status);
         Assert.Empty(pickup.colliders);
         Assert.Null(Obj("Health Pickup"));

@@ -20,6 +20,7 @@ namespace TheMountain
             if(!encountered){
                 encountered = true;
                 foreach(Enemy enemy in enemyList){
+                    GameManager.instance.enemyAmount++;
                     enemy.SpawnIn();
                 }
                 

@@ -6,11 +6,13 @@ namespace TheMountain
     public class Dog : Enemy
     {
         private bool leaping;
+        private float huntSpeed;
 
         protected override void Awake()
         {
             base.Awake();
             leaping = false;
+            huntSpeed = agent.speed;
         }
 
         protected override void Update()
@@ -25,7 +27,7 @@ namespace TheMountain
             // while unable to do damage, scatter and run away
             if (!canDoDamage)
             {
-                // The early return skips ChasePoint this frame, so Scatter only updates target.
+                // The early return skips ChasePoint below, so Scatter sets the destination itself.
                 Scatter();
                 return;
             }
@@ -56,7 +58,7 @@ namespace TheMountain
             leaping = true;
             agent.speed = 15;
             Vector3 leapPos = transform.position + transform.forward * 3;
-            target = target + leapPos;
+            target = leapPos;
             transform.LookAt(target);
 
             Invoke("StopLeap", 1.5f);
@@ -68,6 +70,7 @@ namespace TheMountain
             // The flee point mirrors the player through the dog, as in Blob.RunAway.
             Vector3 targetDirection = transform.position - player.position;
             target = transform.position + targetDirection;
+            ChasePoint();
         }
 
         private void AttackPlayer()
@@ -89,6 +92,7 @@ namespace TheMountain
         private void StopLeap()
         {
             leaping = false;
+            agent.speed = huntSpeed;
         }
 
         /// <summary>

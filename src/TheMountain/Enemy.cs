@@ -83,6 +83,7 @@ namespace TheMountain
 
         public void TakeDamage(int dam)
         {
+            if (dead) return;
             health -= dam;
             if (health <= 0)
             {

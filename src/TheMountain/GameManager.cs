@@ -37,6 +37,7 @@ namespace TheMountain
         }
 
         private void Update() {
+            if(currentState == GameStates.MainMenu || currentState == GameStates.Dead){ return; }
             if(enemyAmount > 0){
                 currentState = GameStates.Fight;
             }else{

@@ -16,7 +16,7 @@ namespace TheMountain
         }
 
         public void RestoreHealth(float heal){
-            source.PlayOneShot(healSound);
+            AudioSource.PlayClipAtPoint(healSound, transform.position);
             player.TakeDamage(-heal);
             GetComponent<UnityEngine.XR.Interaction.Toolkit.XRGrabInteractable>().colliders.Clear();
             Destroy(gameObject);

@@ -24,13 +24,13 @@ namespace TheMountain
                 if(seconds < maxSeconds[i]){
                     switch(axis[i]){
                         case "x":
-                            objects[i].position += new Vector3(speed[i], 0, 0);
+                            objects[i].position += new Vector3(speed[i], 0, 0) * Time.deltaTime;
                             break;
                         case "y":
-                            objects[i].position += new Vector3(0, speed[i], 0);
+                            objects[i].position += new Vector3(0, speed[i], 0) * Time.deltaTime;
                             break;
                         case "z":
-                            objects[i].position += new Vector3(0, 0, speed[i]);
+                            objects[i].position += new Vector3(0, 0, speed[i]) * Time.deltaTime;
                             break;
                     }
                 }

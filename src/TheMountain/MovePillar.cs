@@ -7,7 +7,7 @@ namespace TheMountain
         [SerializeField] private string nameTag;
         private void OnTriggerExit(Collider other) 
         {
-            if(other.CompareTag(nameTag)){
+            if(other.CompareTag(nameTag) && !condition){
                 source.PlayOneShot(clip);
                 condition = true;
                 StartEncounter();

@@ -19,6 +19,9 @@ namespace UnityEngine
 
         public void PlayOneShot(AudioClip clip, float volumeScale = 1) => Engine.log.Add($"{name} plays {clip?.name}");
 
+        // Unity plays it from a new object that outlives the caller; here it is heard at once.
+        public static void PlayClipAtPoint(AudioClip clip, Vector3 position) => Engine.log.Add($"One shot audio plays {clip?.name}");
+
         internal override void Step(float deltaTime)
         {
             if (isPlaying) time += deltaTime;

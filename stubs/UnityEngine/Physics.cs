@@ -164,6 +164,8 @@ namespace UnityEngine.AI
             if (!hasDestination || !enabled) return;
             var toGo = destination - transform.position;
             float step = speed * deltaTime;
+            // Like Unity's default updateRotation, the agent faces the way it goes.
+            if (toGo.x != 0 || toGo.z != 0) transform.rotation = Quaternion.LookRotation(new Vector3(toGo.x, 0, toGo.z));
             transform.position = toGo.magnitude <= step ? destination : transform.position + toGo.normalized * step;
         }
     }
