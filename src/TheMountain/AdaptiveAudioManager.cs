@@ -19,8 +19,8 @@ namespace TheMountain
         // Follows the current level set by the trigger regions
         public void AdjustAudioLevel()
         {
-            // Area 2 with fightAdjust 1 selects snapshot 3, so the array needs an entry for every
-            // possible sum.
+            // Area 2 in a fight (fightAdjust 3) selects snapshot 5, so the array needs an entry for
+            // every possible sum.
             snapshotLevels[GameManager.instance.currentArea + GameManager.instance.fightAdjust].TransitionTo(transitionTime);
         }
     }
