@@ -7,11 +7,9 @@ namespace TheMountain
         [SerializeField] private AudioClip healSound;
 
         private PlayerControl player;
-        private AudioSource source;
 
         private void Start() 
         {
-            source = GetComponent<AudioSource>();
             player = GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerControl>();
         }
 
